@@ -4,8 +4,6 @@ using System.Threading;
 using System.Web.Mvc;
 using System.Web.Profile;
 using System.Web.Routing;
-using Melreza.WebStore.Services.Contract.Business.Registry;
-using Melreza.WebStore.Services.Contract.Data.Store.Registry;
 using Melreza.WebStore.StarterSite.Runtime.Web.Configuration;
 using Melreza.WebStore.Services.Contract.Data.Store;
 using Melreza.WebStore.Client.Web;
