@@ -82,6 +82,20 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.Configuration
     private const string storeEmailDisplayNameAttributeName = "storeEmailDisplayName";
 
     /// <summary>
+    /// Mono's configuration system does not enforce IsRequired, so a required attribute left out
+    /// is reported here.
+    /// </summary>
+    protected override void PostDeserialize()
+    {
+      base.PostDeserialize();
+      var missing = Properties.Cast<ConfigurationProperty>().FirstOrDefault(p => p.IsRequired && ElementInformation.Properties[p.Name].ValueOrigin != PropertyValueOrigin.SetHere);
+      if (missing != null)
+      {
+        throw new ConfigurationErrorsException(string.Format("Required attribute '{0}' not found.", missing.Name));
+      }
+    }
+
+    /// <summary>
     /// Gets or sets the payment platform identifier.
     /// </summary>
     /// <value>The payment platform identifier.</value>
