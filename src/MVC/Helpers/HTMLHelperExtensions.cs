@@ -42,7 +42,8 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Helpers
                 image.MergeAttribute("src", UrlHelper.GenerateContentUrl(url, helper.ViewContext.HttpContext));
             }
             
-            image.MergeAttribute("alt", helper.Encode(alternativeText));
+            // TagBuilder encodes the value when it writes the attribute.
+            image.MergeAttribute("alt", alternativeText);
             
             // MergeAttributes does not replace keys already set here, so a "src" or "alt" passed
             // in htmlAttributes is ignored. Property names are used as they stand, with no

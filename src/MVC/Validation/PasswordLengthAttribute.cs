@@ -11,7 +11,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Validation
   [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
   public sealed class PasswordLengthAttribute : ValidationAttribute, IClientValidatable
   {
-    private const string defaultErrorMessage = "Password must be at least {0} characters.";
+    private const string defaultErrorMessage = "Password must be at least {1} characters.";
 
     public PasswordLengthAttribute() :
         base(defaultErrorMessage)
@@ -20,8 +20,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Validation
 
     public override string FormatErrorMessage(string name)
     {
-      // Placeholder {0} receives the field name and {1} the minimum length. The default message
-      // only uses {0}, so it shows the field name where the number should go.
+      // Placeholder {0} receives the field name and {1} the minimum length.
       return string.Format(CultureInfo.CurrentCulture, ErrorMessageString, name, Membership.Provider.MinRequiredPasswordLength);
     }
 
