@@ -1,0 +1,1 @@
+<%@ Application Inherits="Melreza.WebStore.StarterSite.Example.MvcApplication" Language="C#" %>
