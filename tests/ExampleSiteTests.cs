@@ -21,7 +21,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.Tests
 
     public ExampleSiteTests()
     {
-      var start = new ProcessStartInfo("bash", "-c 'exec example/start > example/bin/start.log 2>&1'")
+      var start = new ProcessStartInfo("bash", "-c 'exec example/start > tests/bin/start.log 2>&1'")
       {
         WorkingDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."),
         UseShellExecute = false
