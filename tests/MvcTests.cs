@@ -55,7 +55,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.Tests
       Assert.False(strength.IsValid("password"));
       Assert.True(strength.IsValid("passw0rd"));
       Assert.Equal("[0-9]", ClientRule(strength).ValidationParameters["pattern"]);
-      Requests.WithProvider("minRequiredPasswordLength", "1", () => Assert.True(strength.IsValid("password")));
+      Requests.WithProvider("passwordStrengthRegularExpression", null, () => Assert.True(strength.IsValid("password")));
     }
 
     [Fact]
