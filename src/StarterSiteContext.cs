@@ -45,10 +45,9 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web
     private Melreza.WebStore.Client.Catalog _catalog = null;
     /// <summary>
     /// Titles offered to visitors, with the values 1, 2 and 3 in this order. The text comes from
-    /// the resources and is read once, when the type is first loaded, so it uses the culture that
-    /// is current at that moment.
+    /// the resources and is read at each use, in the culture that is current at that moment.
     /// </summary>
-    public static IEnumerable<SelectListItem> Titles = new[] { new SelectListItem() { Value = 1.ToString(), Text = Global.MissTile }, new SelectListItem() { Value = 2.ToString(), Text = Global.MrsTitle }, new SelectListItem() { Value = 3.ToString(), Text = Global.MTitle } };
+    public static IEnumerable<SelectListItem> Titles => new[] { new SelectListItem() { Value = 1.ToString(), Text = Global.MissTile }, new SelectListItem() { Value = 2.ToString(), Text = Global.MrsTitle }, new SelectListItem() { Value = 3.ToString(), Text = Global.MTitle } };
 
     /// <summary>
     /// One context per request, kept in HttpContext.Items. Each request therefore gets a new

@@ -1,8 +1,10 @@
 using System;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace Melreza.WebStore.StarterSite.Runtime.Web.Tests
@@ -117,8 +119,11 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.Tests
     }
 
     [Fact]
-    public void TitlesAreTheResourcesTexts()
+    public void TitlesAreTheResourcesTextsInTheCurrentCulture()
     {
+      Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr-FR");
+      Assert.Equal(new[] { "1 Mlle", "2 Mme", "3 M." }, StarterSiteContext.Titles.Select(t => t.Value + " " + t.Text));
+      Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
       Assert.Equal(new[] { "1 Miss", "2 Mrs", "3 M." }, StarterSiteContext.Titles.Select(t => t.Value + " " + t.Text));
     }
   }
