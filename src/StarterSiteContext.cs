@@ -183,12 +183,13 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web
       set
       {
         _catalogId = value;
+        _catalog = null;
       }
     }
     /// <summary>
-    /// Loads the catalog once per request. If no id is stored, or the stored id no longer matches a
-    /// catalog, the first catalog is used and its id is written back to the session. The result is
-    /// null only when the service returns no catalog at all.
+    /// Loads the catalog once per request, and again after CatalogId is set. If no id is stored, or
+    /// the stored id no longer matches a catalog, the first catalog is used and its id is written
+    /// back to the session. The result is null only when the service returns no catalog at all.
     /// </summary>
     public Catalog Catalog
     {
