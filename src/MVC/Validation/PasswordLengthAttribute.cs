@@ -43,7 +43,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Validation
     {
       // The client rule has the same minimum length and no upper limit.
       yield return new ModelClientValidationStringLengthRule(FormatErrorMessage(metadata.GetDisplayName()),
-        (int)Membership.Provider.MinRequiredPasswordLength, int.MaxValue);
+        Membership.Provider.MinRequiredPasswordLength, int.MaxValue);
     }
 
     #endregion

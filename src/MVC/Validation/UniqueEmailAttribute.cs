@@ -35,7 +35,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Validation
       //Le provider est un ServiceMembershipProvider
       !((Membership.Provider is ServiceMembershipProvider) &&
       //Le provider requière une adresse email unique
-        ((ServiceMembershipProvider)Membership.Provider).RequiresUniqueEmail &&
+        Membership.Provider.RequiresUniqueEmail &&
         //L'adresse fournie existe déjà
           (Membership.FindUsersByEmail(email).Count > 0)
       );
