@@ -19,7 +19,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web.MVC.Validation
     {
     }
 
-    public override string FormatErrorMessage(string errorMessage)
+    public override string FormatErrorMessage(string name)
     {
       return this.ErrorMessageString;
     }
