@@ -318,7 +318,7 @@ namespace Melreza.WebStore.StarterSite.Runtime.Web
       if (catalogId.HasValue)
       {
         query = query.Where(c => c.CatalogId == catalogId);
-      };
+      }
 
       return query.FirstOrDefault();
     }
